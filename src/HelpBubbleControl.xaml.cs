@@ -316,8 +316,6 @@ namespace Sony.Vegas.HelpBubbles
                 break;
                 case HelpBubbleOrientation.HBO_CENTER:
                 {
-                    // The bottom-left path is made visible, but the geometry is assigned to the
-                    // bottom-right path.
                     m_bottomLeft.Visibility = Visibility.Visible;
                     myPathFigure.StartPoint = new Point(BUBBLE_VERTICAL_CENTERING_OFFSET, 0);
                     myLineSegment.Point = new Point(BUBBLE_VERTICAL_CENTERING_OFFSET, arrowLength);
@@ -327,12 +325,12 @@ namespace Sony.Vegas.HelpBubbles
                     myPathFigure.Segments = myPathSegmentCollection;
                     myPathFigureCollection.Add(myPathFigure);
                     myPathGeometry.Figures = myPathFigureCollection;
-                    this.m_bottomRight.Data = myPathGeometry;
+                    this.m_bottomLeft.Data = myPathGeometry;
 
                     this.UpdateLayout();
 
-                    // Centered horizontally on the target, then shifted right by 40 units.
-                    Canvas.SetLeft(this, m_rect.Left + (m_rect.Width / 2 + BUBBLE_VERTICAL_CENTERING_OFFSET));
+                    // The arrow tip, 40 units from the bubble's left, points at the target's centre.
+                    Canvas.SetLeft(this, m_rect.Left + (m_rect.Width / 2 - BUBBLE_VERTICAL_CENTERING_OFFSET));
                     Canvas.SetTop(this, m_rect.Top);
                 }
                 break;

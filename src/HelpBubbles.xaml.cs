@@ -10,11 +10,11 @@ using System.Windows.Media.Animation;
 using System.Windows.Interop;
 
 using Sony.Vegas;
-using MS = Sony.Vegas.MasteringSuite;
 using System.Windows.Automation.Peers;
 
 namespace Sony.Vegas.HelpBubbles
 {
+    using MS = Sony.Vegas.MasteringSuite;
     public partial class HelpBubbles : Window
     {
         const UInt32 IDH_ID_FILE_RENDERAS = 1410;

@@ -1,12 +1,12 @@
 using System;
 using Sony.Vegas;
-using MS = Sony.Vegas.MasteringSuite;
 using DomainManager = Sony.Vegas.DataModel.DomainManager;
 using System.Runtime.InteropServices;
 using Sony.Vegas.DataModel;
 
 namespace Sony.Vegas.HelpBubbles
 {
+    using MS = Sony.Vegas.MasteringSuite;
     [ComImport]
     [Guid("8A2CA9B3-6634-4EB9-A9E4-DB75811B63D1")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
