@@ -218,7 +218,7 @@ namespace Sony.Vegas.HelpBubbles
                     m_TopRight.Visibility = Visibility.Visible;
                     myPathFigure.StartPoint = new Point(BUBBLE_VERTICAL_CENTERING_OFFSET, arrowLength);
                     myLineSegment.Point = new Point(BUBBLE_VERTICAL_CENTERING_OFFSET, 0);
-                    myLineSegment2.Point = new Point(0, arrowLength);
+                    myLineSegment2.Point = new Point(BUBBLE_HORIZONTAL_LEFT_ARROW_OFFSET - 1, arrowLength);
                     myPathSegmentCollection.Add(myLineSegment);
                     myPathSegmentCollection.Add(myLineSegment2);
                     myPathFigure.Segments = myPathSegmentCollection;

@@ -332,5 +332,12 @@ namespace Sony.Vegas.HelpBubbles
             // A click on the transparent overlay hands focus back to the host.
             Vegas.COM.SetFocus();
         }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            // A closed overlay stops following the host window, so the host no longer holds it.
+            myVegas.AppWindowChanged -= HandleAppWindowChanged;
+        }
     }
 }
