@@ -255,7 +255,7 @@ namespace Sony.Vegas.HelpBubbles
                 case HelpBubbleOrientation.HBO_BELOW_LEFT:
                 case HelpBubbleOrientation.HBO_BELOW_RIGHT:
                 case HelpBubbleOrientation.HBO_CENTER:
-                    rect.Y += ((double)(25 + bubble.ArrowLength));
+                    rect.Y += 25 + bubble.ArrowLength;
                     rect.Height -= 25 + bubble.ArrowLength;
                     break;
                 case HelpBubbleOrientation.HBO_LEFT_LOWER:
@@ -293,10 +293,10 @@ namespace Sony.Vegas.HelpBubbles
             Double dpiRatioX = 1.0, dpiRatioY = 1.0;
             GetDPIRatios(out dpiRatioX, out dpiRatioY);
 
-            this.Top = ((Double)myPoint.y) * dpiRatioY;
-            this.Left = (Double)myPoint.x * dpiRatioX;
-            this.Width = ((Double)(clientRect.Right - clientRect.Left)) * dpiRatioX;
-            this.Height = ((Double)(clientRect.Bottom - clientRect.Top)) * dpiRatioY;
+            this.Top = myPoint.y * dpiRatioY;
+            this.Left = myPoint.x * dpiRatioX;
+            this.Width = (clientRect.Right - clientRect.Left) * dpiRatioX;
+            this.Height = (clientRect.Bottom - clientRect.Top) * dpiRatioY;
 
             // Update all of the bubbles
             foreach (HelpBubbleControl bubble in helpBubbles)

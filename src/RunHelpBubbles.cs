@@ -85,10 +85,10 @@ namespace Sony.Vegas.HelpBubbles
             // client area becomes 1000 units.
             HelpBubbles.GetDPIRatios(out dpiRatioX, out dpiRatioY);
 
-            myBubbles.Top = ((Double)myPoint.y) * dpiRatioY;
-            myBubbles.Left = ((Double)myPoint.x) * dpiRatioX;
-            myBubbles.Width = ((Double)(clientRect.Right - clientRect.Left)) * dpiRatioX;
-            myBubbles.Height = ((Double)(clientRect.Bottom - clientRect.Top)) * dpiRatioY;
+            myBubbles.Top = myPoint.y * dpiRatioY;
+            myBubbles.Left = myPoint.x * dpiRatioX;
+            myBubbles.Width = (clientRect.Right - clientRect.Left) * dpiRatioX;
+            myBubbles.Height = (clientRect.Bottom - clientRect.Top) * dpiRatioY;
 
             // Show the window.
             myBubbles.Show();
