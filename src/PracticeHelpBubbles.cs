@@ -23,13 +23,13 @@ namespace Sony.Vegas.HelpBubbles
         public ICollection GetCustomCommands()
         {
             // Subscribe to our custom command:
-            mySampleWebBrowserCommand.Invoked += HandleSampleWebBrowserCmdInvoked;
+            myHelpBubblesCommand.Invoked += HandleHelpBubblesCmdInvoked;
 
             // Return an array containing the command:
-            return new CustomCommand[] { mySampleWebBrowserCommand };
+            return new CustomCommand[] { myHelpBubblesCommand };
         }
 
-        void HandleSampleWebBrowserCmdInvoked(object sender, EventArgs args)
+        void HandleHelpBubblesCmdInvoked(object sender, EventArgs args)
         {
             // Create a window for the help bubbles and give it bubbles.
             HelpBubbles bubbles = new HelpBubbles(myVegas);
@@ -38,6 +38,6 @@ namespace Sony.Vegas.HelpBubbles
         }
 
         // Declare a custom command and assign it a category and caption:
-        CustomCommand mySampleWebBrowserCommand = new CustomCommand(CommandCategory.Edit, "Help Bubbles");
+        CustomCommand myHelpBubblesCommand = new CustomCommand(CommandCategory.Edit, "Help Bubbles");
     }
 }
